@@ -13,7 +13,7 @@ public class DeadTrigger : MonoBehaviour {
 			Vector3 sc = new Vector3 (col.transform.localScale.x * 1.6f, col.transform.localScale.y * 1.6f, 1);
 			Go.to (col.transform, 1, new GoTweenConfig ().scale (sc, false).setEaseType (GoEaseType.BackIn));
 			GameController.gc.ContinueTheGame ();
-			string s = FindParent (col.gameObject);
+			string s = FindParent (gameObject);
 		}
 	}
 
