@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using UnityEngine;
 
@@ -134,68 +135,24 @@ public class GameMaster : MonoBehaviour {
         todayKeys = 0;
     }
 
+    /// <summary>
+    /// SaveData's fields carry the static fields of the same names.
+    /// </summary>
     void Load() {
         SaveData data;
         using (FileStream fs = File.OpenRead(SavePath)) {
             data = (SaveData) new DataContractSerializer(typeof(SaveData)).ReadObject(fs);
         }
-        life = data.life;
-        maxLife = data.maxLife;
-        time = data.time;
-        worlds = data.worlds;
-        worldsStar = data.worldsStar;
-        worldIndex = data.worldIndex;
-        collectedStars = data.collectedStars;
-        collectedKeys = data.collectedKeys;
-        maxCollectedKey = data.maxCollectedKey;
-        music = data.music;
-        sfx = data.sfx;
-        rated = data.rated;
-        shared = data.shared;
-        purchased = data.purchased;
-        buyedCharacters = data.buyedCharacters;
-        currentCharName = data.currentCharName;
-        jumpTutorial = data.jumpTutorial;
-        doubleJumpTutorial = data.doubleJumpTutorial;
-        firstTimePlay = data.firstTimePlay;
-        isSlideYet = data.isSlideYet;
-        gamePlayed = data.gamePlayed;
-        gameOverCount = data.gameOverCount;
-        jumpCount = data.jumpCount;
-        LastPlayDate = data.LastPlayDate;
-        collectRewardDays = data.collectRewardDays;
-        todayKeys = data.todayKeys;
+        foreach (FieldInfo f in typeof(SaveData).GetFields()) {
+            typeof(GameMaster).GetField(f.Name).SetValue(null, f.GetValue(data));
+        }
     }
 
     public void Save() {
         SaveData data = new SaveData();
-        data.life = life;
-        data.maxLife = maxLife;
-        data.time = time;
-        data.worlds = worlds;
-        data.worldsStar = worldsStar;
-        data.worldIndex = worldIndex;
-        data.collectedStars = collectedStars;
-        data.collectedKeys = collectedKeys;
-        data.maxCollectedKey = maxCollectedKey;
-        data.music = music;
-        data.sfx = sfx;
-        data.rated = rated;
-        data.shared = shared;
-        data.purchased = purchased;
-        data.buyedCharacters = buyedCharacters;
-        data.currentCharName = currentCharName;
-        data.jumpTutorial = jumpTutorial;
-        data.doubleJumpTutorial = doubleJumpTutorial;
-        data.firstTimePlay = firstTimePlay;
-        data.isSlideYet = isSlideYet;
-        data.gamePlayed = gamePlayed;
-        data.gameOverCount = gameOverCount;
-        data.jumpCount = jumpCount;
-        data.LastPlayDate = LastPlayDate;
-        data.collectRewardDays = collectRewardDays;
-        data.todayKeys = todayKeys;
-
+        foreach (FieldInfo f in typeof(SaveData).GetFields()) {
+            f.SetValue(data, typeof(GameMaster).GetField(f.Name).GetValue(null));
+        }
         Directory.CreateDirectory(Application.persistentDataPath);
         using (FileStream fs = File.Create(SavePath)) {
             new DataContractSerializer(typeof(SaveData)).WriteObject(fs, data);
