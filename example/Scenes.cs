@@ -210,6 +210,7 @@ public static class Scenes {
         bg.textcolors = Enumerable.Range(0, 7).Select(i => Color.HSVToRGB(i / 7f, 0.6f, 1)).ToList();
 
         GameObject astro = Make("Astro");
+        astro.transform.position = new Vector3(3, 2, 0);
         AstroManager am = Add<AstroManager>(astro);
         am.ships = Enumerable.Range(0, 7).Select(i => Make("Ship_" + i, astro)).ToList();
         am.isBehind = Enumerable.Repeat(true, 7).ToList();
