@@ -45,13 +45,12 @@ namespace UnityEngine {
 
     public class ParticleSystem : Component {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
         public MinMaxGradient startColor;
         public MinMaxCurve startSize;
         public MainModule main => new MainModule(this);
-        public void Play(bool withChildren = true) { isPlaying = true; isPaused = false; }
-        public void Pause(bool withChildren = true) { isPlaying = false; isPaused = true; }
-        public void Stop(bool withChildren = true) { isPlaying = false; isPaused = false; }
+        public void Play(bool withChildren = true) => isPlaying = true;
+        public void Pause(bool withChildren = true) => isPlaying = false;
+        public void Stop(bool withChildren = true) => isPlaying = false;
 
         public struct MainModule {
             readonly ParticleSystem system;
@@ -71,7 +70,7 @@ namespace UnityEngine {
 
     public class AudioSource : Behaviour {
         public AudioClip clip;
-        public bool mute, loop, playOnAwake = true;
+        public bool mute, loop;
         public float volume = 1;
         public bool isPlaying { get; private set; }
         /// <summary>The last clip started, for a host that wants to know what sounded.</summary>
@@ -90,7 +89,7 @@ namespace UnityEngine {
 
     /// <summary>Holds a velocity that forces change; nothing moves the body (the host reports contacts).</summary>
     public class Rigidbody2D : Component {
-        public float gravityScale = 1, mass = 1;
+        public float gravityScale = 1;
         [SerializeField] RigidbodyType2D m_BodyType;
         Vector2 m_Velocity;
         public Vector2 velocity { get => m_Velocity; set { if (m_BodyType != RigidbodyType2D.Static) m_Velocity = value; } }
@@ -101,7 +100,7 @@ namespace UnityEngine {
         public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) {
             if (m_BodyType == RigidbodyType2D.Dynamic)
-                m_Velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+                m_Velocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
         }
         public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.rotation * (Vector3) force, mode);
     }

@@ -69,7 +69,6 @@ namespace UnityEngine {
 
         public T GetComponent<T>() => (T) (object) GetComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() =>
             components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
         public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
@@ -78,7 +77,6 @@ namespace UnityEngine {
             if (c is MonoBehaviour b) Engine.SyncBehaviour(b);
             return c;
         }
-        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name);
     }
 
     public class Component : Object {
@@ -88,7 +86,6 @@ namespace UnityEngine {
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
     }
@@ -108,7 +105,6 @@ namespace UnityEngine {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator) Engine.Method(GetType(), methodName, 0).Invoke(this, null));
-        public void StopCoroutine(Coroutine routine) => routine.done = true;
         public void StopAllCoroutines() {
             foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
         }
@@ -140,7 +136,6 @@ namespace UnityEngine {
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
             set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => m_Parent == null ? m_LocalEuler : rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 position {
             get => m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
             set => m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);

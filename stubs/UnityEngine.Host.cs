@@ -120,18 +120,16 @@ namespace UnityEngine {
 
     public static class Time {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float timeScale = 1;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt) {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             frameCount++;
         }
         internal static void Reset() {
-            deltaTime = unscaledDeltaTime = time = 0;
+            deltaTime = time = 0;
             frameCount = 0;
             timeScale = 1;
         }
@@ -191,7 +189,6 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
     public static class SceneManager {
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Host.LoadAsync(sceneBuildIndex);
-        public static void LoadScene(int sceneBuildIndex) => Host.LoadScene(sceneBuildIndex);
     }
 }
 

@@ -9,7 +9,6 @@ namespace UnityEngine.Events {
     public class UnityEvent {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
         internal UnityEvent Copy(Func<UnityAction, UnityAction> map) {
             UnityEvent e = (UnityEvent) Activator.CreateInstance(GetType());
