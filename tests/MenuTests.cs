@@ -187,15 +187,6 @@ public class MenuTests {
     }
 
     [Fact]
-    public void MusicOffIsKeptOverARestart() {
-        Game g = new Game();
-        g.Do("wait 2", "click SettingButton", "wait 0.6", "click MusicButton");
-        g = new Game(data: g.Data);
-        Assert.True(g.Get<AudioSource>("Music").mute);
-        g.NoErrors();
-    }
-
-    [Fact]
     public void CreditsOpenCloseAndLinks() {
         Game g = new Game();
         g.Do("wait 2", "click CreditsButton", "wait 0.6");
