@@ -25,10 +25,7 @@ namespace UnityEngine {
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, false, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Engine.Instantiate(original, null, true, (position, rotation));
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             Engine.Instantiate(original, parent, true, (position, rotation));
         public static void Destroy(Object obj) => Engine.Destroy(obj);
@@ -85,7 +82,6 @@ namespace UnityEngine {
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
     }
@@ -108,7 +104,6 @@ namespace UnityEngine {
         public void StopAllCoroutines() {
             foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
         }
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.Later(this, methodName, time));
     }
 
     public class Transform : Component, IEnumerable {
@@ -172,6 +167,7 @@ namespace UnityEngine {
         }
 
         public int childCount => children.Count;
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform GetChild(int index) => children[index];
         /// <summary>A name, or a path of names joined by "/".</summary>
         public Transform Find(string path) {
@@ -182,7 +178,6 @@ namespace UnityEngine {
             }
             return t;
         }
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class Coroutine : YieldInstruction {
@@ -357,11 +352,6 @@ namespace UnityEngine {
             return c;
         }
 
-        internal static IEnumerator Later(MonoBehaviour b, string name, float time) {
-            yield return new WaitForSeconds(time);
-            Call(b, name);
-        }
-
         /// <summary>Runs the coroutine until its next wait.</summary>
         static void Step(Coroutine c) {
             while (!c.done) {
@@ -389,14 +379,8 @@ namespace UnityEngine {
             }
         }
 
-        static bool Ready(Coroutine c) {
-            switch (c.waitFor) {
-                case float until: return Time.time >= until - 1e-5f;
-                case Coroutine other: return other.done;
-                case AsyncOperation op: return op.isDone;
-                default: return Time.frameCount >= c.resumeFrame;
-            }
-        }
+        static bool Ready(Coroutine c) =>
+            c.waitFor is float until ? Time.time >= until - 1e-5f : Time.frameCount >= c.resumeFrame;
 
         internal static void Frame() {
             for (bool again = true; again;) {
