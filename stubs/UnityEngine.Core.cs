@@ -301,7 +301,7 @@ namespace UnityEngine {
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map) {
             for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly)
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
