@@ -82,6 +82,6 @@ public static class Commands {
         GameController gc = GameController.gc;
         if (gc != null)
             Host.Output($"world {ChangeWorld.change.worldIndex}, lives {GameMaster.life}, stars {GameMaster.collectedStars}, " +
-                $"keys {GameMaster.collectedKeys}, score {gc.score}, gameover {gc.gameover}, pause {gc.pause}");
+                $"keys {GameMaster.collectedKeys}, score {gc.score}, gameover {gc.gameover}, pause {gc.pause}, time scale {Time.timeScale}");
     }
 }

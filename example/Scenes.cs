@@ -156,7 +156,8 @@ public static class Scenes {
             null, null);
         Level(ld.level_6_Obstacles, ld.Level_6_Time, ld.Level_6_Stared, 16,
             (r, b) => { GameObject warp = Make("Warp", r); Collider(warp, true); Add<TimeWarp>(warp).timer = 1; },
-            null, null);
+            (r, b) => { GameObject warp = Make("Warp", r); Collider(warp, true); Add<TimeWarp>(warp).timer = 1; },
+            null);
     }
 
     static GameObject Character(FriendNameEnum.Friends friend, int value, Action<FriendsClass> lockBy = null) {

@@ -197,12 +197,14 @@ public class CharacterMovement : MonoBehaviour
             for (int i = 0; i < Input.touchCount; i++)
             {
 
-                // Only the last touch in the loop decides the result; a tap beginning on an
-                // earlier finger is overwritten.
+                // The first touch that began ends the loop, so a later held finger can't clear it.
                 Touch touch = Input.GetTouch(i);
                 bool began = touch.phase == TouchPhase.Began;
                 if (began)
+                {
                     isTouched = true;
+                    break;
+                }
                 else
                     isTouched = false;
             }

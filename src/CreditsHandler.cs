@@ -40,6 +40,8 @@ public class CreditsHandler : MonoBehaviour
         }
 
         ResetPanels();
+        // Stops an unfinished closing tween so its callback doesn't hide the reopened panel.
+        Go.killAllTweensWithTarget(creditHolder.transform);
         creditShown = true;
         // canMinimizeApp is cleared while the overlay is open and set again on close; ChangeWorld
         // waits for it.

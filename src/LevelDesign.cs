@@ -90,8 +90,11 @@ public class LevelDesign : MonoBehaviour
         // through ld.
         ld = this;
 
-        // Each call appends six more entries, so re-enabling this component makes the lists longer
-        // than six while only indexes 0 to 5 are read by Checking.
+        // New tables on each enable, so they hold six entries; a star table already made live
+        // keeps its lists.
+        tempFloatList = new List<List<float>>();
+        tempBoolList = new List<List<bool>>();
+
         tempFloatList.Add(Level_1_Time);
         tempBoolList.Add(Level_1_Stared);
 
@@ -147,7 +150,7 @@ public class LevelDesign : MonoBehaviour
             else
             {
                 // With differing sizes the loaded values are copied over by index, keeping the
-                // inspector list's length. A loaded list longer than the inspector list throws.
+                // inspector list's length.
                 DeepCopy(tempBoolList[i], GameMaster.worldsStar[i]);
             }
         }
@@ -155,12 +158,12 @@ public class LevelDesign : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies list2 into list1 by index. list1 must be at least as long as list2; any extra list1
-    /// entries keep their old values.
+    /// Copies list2 into list1 by index, up to the shorter length; any extra list1 entries keep
+    /// their old values.
     /// </summary>
     void DeepCopy(List<bool> list1, List<bool> list2)
     {
-        for (int i = 0; i < list2.Count; i++)
+        for (int i = 0; i < list2.Count && i < list1.Count; i++)
         {
             list1[i] = list2[i];
         }

@@ -96,14 +96,13 @@ public class LifeManager : MonoBehaviour
 
             if (nextLifeTimer.TotalSeconds < 0)
             {
-                // Only the Minutes component of the overdue span is used, so hours and days past
-                // are dropped. Example: 13 min overdue with 6 per fill gives 13/6 = 2, plus 1, so
-                // 3 lives.
-                fillCount = (Mathf.FloorToInt(-nextLifeTimer.Minutes / minForEveryFill) + 1);
+                // Whole minutes overdue, hours and days included. Example: 13 min overdue with 6 per
+                // fill gives 13/6 = 2, plus 1, so 3 lives.
+                fillCount = (Mathf.FloorToInt(-(int)nextLifeTimer.TotalMinutes / minForEveryFill) + 1);
 
                 // Sets the countdown to the time left in the current refill period. Seconds can
                 // reach 60 and carry into the next minute through the TimeSpan constructor.
-                nextLifeTimer = new TimeSpan(0, minForEveryFill - 1 + Mathf.FloorToInt(nextLifeTimer.Minutes % minForEveryFill), 60 + nextLifeTimer.Seconds);
+                nextLifeTimer = new TimeSpan(0, minForEveryFill - 1 + Mathf.FloorToInt((int)nextLifeTimer.TotalMinutes % minForEveryFill), 60 + nextLifeTimer.Seconds);
 
                 GameMaster.time = System.DateTime.Now + nextLifeTimer;
                 GameController.gc.NextLifeTextSetting(nextLifeTimer.Minutes.ToString("00") + ":" + nextLifeTimer.Seconds.ToString("00") + " " +

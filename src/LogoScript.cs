@@ -107,6 +107,7 @@ public class LogoScript : MonoBehaviour
                     if (touchStarted)
                     {
                         isTouched = true;
+                        break;
                     }
                     else
                     {

@@ -18,6 +18,7 @@ public class TimeWarp : MonoBehaviour {
             tempTimer -= Time.deltaTime;
             if(tempTimer < 0) {
                 Time.timeScale = 1;
+                isWarp = false;
             }
         } else if(GameController.gc.gameover) {
             Time.timeScale = 1;
@@ -25,7 +26,7 @@ public class TimeWarp : MonoBehaviour {
     }
 
     void OnTriggerEnter2D(Collider2D col) {
-        if(col.tag == "Player" && !isWarp) {
+        if(col.tag == "Player" && !isWarp && tempTimer >= 0) {
             Time.timeScale = .1f;
             isWarp = true;
         }

@@ -144,6 +144,15 @@ public class RewardTests {
         Assert.True(g.Printed("Achievements: ach_char_maxx reported"));
         g.Do("click StoreButton", "wait 1");
         Assert.Contains(FriendNameEnum.Friends.maxx, GameMaster.buyedCharacters);
+
+        // Shown again after the store hid it, the arrow keeps one bob of 5 units (10% overshoot).
+        IAPButton.answerPaid = true;
+        g.Do("click CloseStoreButton", "wait 1.25", "click NoAdsButton", "wait 0.6", "click BuyNoAdsButton");
+        Transform arrow = g.Find("NewArrow").transform;
+        for (int i = 0; i < 60; i++) {
+            g.Do("wait 0.02");
+            Assert.InRange(arrow.localPosition.y, 0, 5.6f);
+        }
         Done(g);
     }
 
@@ -178,6 +187,7 @@ public class RewardTests {
     [InlineData(2, 13, 3, 5)]
     [InlineData(2, 5, 1, 3)]
     [InlineData(0, 30, 6, 5)]
+    [InlineData(0, 60, 11, 5)]
     [InlineData(2, -1, 0, 2)]
     [InlineData(5, 13, 0, 5)]
     public void LivesRefillOnePerSixMinutesOverdue(int life, int overdue, int fill, int after) {
@@ -218,11 +228,13 @@ public class RewardTests {
         Game g = Start();
         GameMaster.worldsStar[0] = new List<bool> { false };
         GameMaster.worldsStar[1][2] = false;
+        GameMaster.worldsStar[2] = new List<bool> { false, true, false, true };
         GameMaster.gameMaster.Save();
 
         g = new Game(data: g.Data);
         Assert.Equal(new[] { false, false, true }, GameMaster.worldsStar[0]);
         Assert.Equal(new[] { true, false, false }, GameMaster.worldsStar[1]);
+        Assert.Equal(new[] { false, true, false }, GameMaster.worldsStar[2]);
         Done(g);
     }
 

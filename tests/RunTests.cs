@@ -148,6 +148,8 @@ public class RunTests {
         Assert.Equal(1, Time.timeScale);
         g.Do("hit Obj_16(Clone)/Warp");
         Assert.Equal(1, Time.timeScale);
+        g.Do("hit Obj_17(Clone)/Warp", "wait 0.1");
+        Assert.Equal(0.1f, Time.timeScale);
         g.NoErrors();
     }
 
