@@ -154,10 +154,8 @@ public static class Scenes {
         Level(ld.level_5_Obstacles, ld.Level_5_Time, ld.Level_5_Stared, 13,
             (r, b) => { GameObject spring = Make("Spring", r); Collider(spring, false); Add<SpringTrigger>(spring); },
             null, null);
-        Level(ld.level_6_Obstacles, ld.Level_6_Time, ld.Level_6_Stared, 16,
-            (r, b) => { GameObject warp = Make("Warp", r); Collider(warp, true); Add<TimeWarp>(warp).timer = 1; },
-            (r, b) => { GameObject warp = Make("Warp", r); Collider(warp, true); Add<TimeWarp>(warp).timer = 1; },
-            null);
+        Action<GameObject, GameObject> warpZone = (r, b) => { GameObject warp = Make("Warp", r); Collider(warp, true); Add<TimeWarp>(warp).timer = 1; };
+        Level(ld.level_6_Obstacles, ld.Level_6_Time, ld.Level_6_Stared, 16, warpZone, warpZone, null);
     }
 
     static GameObject Character(FriendNameEnum.Friends friend, int value, Action<FriendsClass> lockBy = null) {
